@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ClickManager : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	}
+}

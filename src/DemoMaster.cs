@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class DemoMaster {
+	public static bool DEMO_VERSION = false;
+}
