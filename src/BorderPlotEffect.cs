@@ -27,13 +27,13 @@ public class BorderPlotEffectMaster :MeshMaster
 
 		managedMeshes.Sort(new System.Comparison<IManagedMesh>((a, b) => {
 
-			if( a == null ) { return 1; }
+			if( a == null ) { return b == null ? 0 : 1; }
 			if( b == null ) { return -1; }
 
 			float aKey = a.X*xRatio-a.Y*yRatio;
 			float bKey = b.X*xRatio-b.Y*yRatio;
 
-			return ( aKey < bKey ) ? 1 : -1;
+			return ( aKey < bKey ) ? 1 : ( aKey > bKey ) ? -1 : 0;
 
 		}));
 

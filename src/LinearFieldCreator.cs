@@ -110,7 +110,7 @@ public class LinearFieldCreator : FieldCreator {
 			} else {
 				direction = previousDirection;
 			}
-		} else if (segment.direction == LevelSegment.Direction.North) {
+		} else if (segment.direction == LevelSegment.Direction.Forwards) {
 			direction = PathChunk.Direction.North;
 		} else if (segment.direction == LevelSegment.Direction.Sideways) {
 			if (previousDirection == PathChunk.Direction.North) {

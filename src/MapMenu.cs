@@ -34,7 +34,7 @@ public class MapMenu : BaseMenu {
 		while(id != null){
 			LevelSettings level = GameSettings.g.GetLevel(id);
 			
-			bool completed = Statistics.GetSavedStat(IntStat.levelCompleted, level.LEVELID) == 1; //whether level is completed
+			bool completed = Statistics.GetSavedStat(IntStat.levelCompleted, level.LEVELID, StatTarget.Level, StatMixType.Max, 0) == 1; //whether level is completed
 			
 			if( id == "Town3" ){
 				showRatePopupOnNextLoad = true;
@@ -64,9 +64,9 @@ public class MapMenu : BaseMenu {
 		while(tally != null){
 			LevelSettings level = GameSettings.g.GetLevel(tally);
 			
-			bool goldD = Statistics.GetSavedStat(IntStat.medalLevelDeaths, tally) == 3;
-			bool goldM = Statistics.GetSavedStat(IntStat.medalLevelMines, tally) == 3;
-			bool goldZ = Statistics.GetSavedStat(IntStat.medalLevelZombies, tally) == 3;
+			bool goldD = Statistics.GetSavedStat(IntStat.medalLevelDeaths, tally, StatTarget.Level, StatMixType.Max, 0) == 3;
+			bool goldM = Statistics.GetSavedStat(IntStat.medalLevelMines, tally, StatTarget.Level, StatMixType.Max, 0) == 3;
+			bool goldZ = Statistics.GetSavedStat(IntStat.medalLevelZombies, tally, StatTarget.Level, StatMixType.Max, 0) == 3;
 			
 			if(goldD) {
 				goldMedals++;
@@ -78,7 +78,7 @@ public class MapMenu : BaseMenu {
 				goldMedals++;
 			}
 			
-			totalStars += Statistics.GetSavedStat(IntStat.totalScoreAttained, tally);
+			totalStars += Statistics.GetSavedStat(IntStat.totalScoreAttained, tally, StatTarget.Level, StatMixType.Max, 0);
 			
 			tally = level.NEXT;
 		}
@@ -87,7 +87,7 @@ public class MapMenu : BaseMenu {
 		
 		if( !string.IsNullOrEmpty(Statistics.GetGlobal(StringStat.pendingTweet, string.Empty)) ) {
 			LoginMenu login = GameObject.Find("TheLoginMenu").GetComponent<LoginMenu>();
-			login.SendTweet(Statistics.GetGlobal(StringStat.pendingTweet, string.Empty));
+			login.SendTweet(Statistics.GetGlobal(StringStat.pendingTweet, string.Empty), null);
 		}
 		
 		Resources.UnloadUnusedAssets();
@@ -172,7 +172,7 @@ public class MapMenu : BaseMenu {
 	public void SelectLevel(string id, Vector2 position){
 		GameObject old = GameObject.Find("MapInfoPanel");
 		if(old != null){
-			old.GetComponent<MapInfoPanel>().Remove();
+			old.GetComponent<MapInfoPanel>().Remove(false);
 		}
 		
 		Click();

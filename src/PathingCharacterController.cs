@@ -89,7 +89,7 @@ public abstract class PathingCharacterController : CharacterControllerBase {
     }
 
     void UpdateController() {
-        if (character.characterState != CharacterState.Idle) {
+        if (character.characterState != Character.CharacterState.Idle) {
             // character needs to finish this move
             return;
         }

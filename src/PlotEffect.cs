@@ -205,7 +205,7 @@ public class PlotEffectMaster : MeshMaster {
 
 	public void Update()
 	{
-		foreach( IManagedMesh plotEffect in managedMeshes ) {
+		for( int i = 0; i < managedMeshes.Count; i++ ) { IManagedMesh plotEffect = managedMeshes[i];
 			if( plotEffect != null ) { plotEffect.Update(); }
 		}
 	}

@@ -241,7 +241,7 @@ public class Statistics {
 	
 	public static void EndLevel() {
 		if (Statistics.LevelGet(IntStat.levelCompleted) == 1) {
-			if (GameSettings.l.kind == LevelSettings.Kind.Normal) {
+			if (GameSettings.l.kind == LevelSettings.Kind.Puzzle) {
 				if (Statistics.LevelGet(IntStat.minesCleared) / (float) Statistics.LevelGet(IntStat.minesGenerated) > 0.99f && Statistics.LevelGet(IntStat.hits) <= 1) {
 					Statistics.Set(IntStat.stars, 5);
 				} else if (Statistics.LevelGet(IntStat.minesCleared) / (float) Statistics.LevelGet(IntStat.minesGenerated) > 0.6f && Statistics.LevelGet(IntStat.hits) <= 3) {

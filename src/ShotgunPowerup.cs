@@ -1,0 +1,17 @@
+/*
+ * A shotgun pickup: the player stepping on it gets amount of Inventory.Item.Shotgun and clears the plot.
+ */
+using UnityEngine;
+
+public class ShotgunPowerup : Powerup {
+
+	public int amount = 1;
+
+	public override void StepOn(Character character, Plot parent) {
+		if (character.GetComponent<Player>() != null) {
+			Level.GetInventory().AdjustCount(Inventory.Item.Shotgun, amount);
+			parent.SetSurfaceComponent(null);
+		}
+		base.StepOn(character, parent);
+	}
+}
