@@ -294,7 +294,9 @@ public class GameStart {
 		elements.music = new AudioClip("levelMusic", 60f);
 		elements.powerups = new Inventory.Item[] {Inventory.Item.Shotgun, Inventory.Item.Landmine, Inventory.Item.Lure, Inventory.Item.Revealer, Inventory.Item.Health};
 
-		BuildHUD(atlas);
+		TextureAtlas hudAtlas = Asset<TextureAtlas>("HUDAtlas");
+		hudAtlas.atlasTexture = Tex(64, 64);
+		BuildHUD(hudAtlas);
 		Make<Tutorializer>("Tutorializer");
 		BuildOptionsMenu();
 

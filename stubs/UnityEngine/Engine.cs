@@ -286,7 +286,7 @@ namespace UnityEngine {
 			if (cache.TryGetValue(t, out f)) return f;
 			List<FieldInfo> l = new List<FieldInfo>();
 			foreach (FieldInfo fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (!fi.IsInitOnly && !fi.IsNotSerialized && !fi.IsLiteral && fi.DeclaringType.Assembly != typeof(Object).Assembly) l.Add(fi);
+				if (!fi.IsInitOnly && !fi.IsDefined(typeof(NonSerializedAttribute), false) && !fi.IsLiteral && fi.DeclaringType.Assembly != typeof(Object).Assembly) l.Add(fi);
 			return cache[t] = l.ToArray();
 		}
 		internal static void CopyFields(object src, object dst, Type t, Func<Object, Object> remap, int depth) {
