@@ -66,10 +66,10 @@ public class CheatsMenu : ResolutionIndependentMenu {
 		if(R_RENDERTOGGLE) {
 			foreach(Character c in FindObjectsOfType(typeof(Character)))
 				c.Model().renderer.enabled = drawCharacters;
-			GameObject.Find("PlotMaster").renderer.enabled = drawPlots;
+			Level.GetPlotMaster().renderer.enabled = drawPlots;
 			foreach(Doodad d in FindObjectsOfType(typeof(Doodad)))
 				d.renderer.enabled = drawDoodads;
-			GameObject.Find("PlotEffectMaster").renderer.enabled = drawPlotEffects;
+			Level.GetPlotEffectMaster().renderer.enabled = drawPlotEffects;
 			foreach(GUITexture gu in FindObjectsOfType(typeof(GUITexture)))
 				gu.enabled = drawGUITextures;
 			foreach(GUIText gut in FindObjectsOfType(typeof(GUIText)))

@@ -202,9 +202,9 @@ public class GameStart {
 
 	static ScoreTallies Tallies() {
 		ScoreTallies tallies = Asset<ScoreTallies>("ScoreTallies");
-		tallies.minesTrophies = Trophies();
-		tallies.zombiesTrophies = Trophies();
-		tallies.triesTrophies = Trophies();
+		tallies.minesTrophies = Trophies("mines");
+		tallies.zombiesTrophies = Trophies("zombies");
+		tallies.triesTrophies = Trophies("tries");
 		tallies.mineCountsStyle = Style("mineCounts");
 		tallies.incorrectMineCountsStyle = Style("incorrectMineCounts");
 		tallies.mineCountsShadowStyle = Style("mineCountsShadow");
@@ -212,8 +212,11 @@ public class GameStart {
 		return tallies;
 	}
 
-	static Texture2D[] Trophies() {
-		return new Texture2D[] {Tex(100, 100), Tex(100, 100), Tex(100, 100), Tex(100, 100)};
+	// One per medal rank (none, bronze, silver, gold), named after the rank so the drawn medal can be read.
+	static Texture2D[] Trophies(string kind) {
+		Texture2D[] t = {Tex(100, 100), Tex(100, 100), Tex(100, 100), Tex(100, 100)};
+		for (int i = 0; i < t.Length; i++) t[i].name = kind + "Medal" + i;
+		return t;
 	}
 
 	static Dialogue DialoguePrefab() {
@@ -254,6 +257,7 @@ public class GameStart {
 		level.plotMasterPrefab.minePrefab = MinePrefab(explosion);
 		level.plotEffectMasterPrefab = Asset<PlotEffectMaster>("PlotEffectMaster");
 		level.plotEffectMasterPrefab.atlas = atlas;
+		level.plotEffectMasterPrefab.renderer.sharedMaterial = Mat(atlas.atlasTexture);
 		level.borderPlotEffectMasterPrefab = Asset<BorderPlotEffectMaster>("BorderPlotEffectMaster");
 
 		Inventory inventory = level.GetComponent<Inventory>();
@@ -356,6 +360,13 @@ public class GameStart {
 		return m;
 	}
 
+	// A material showing a texture (a font's, an overlay's, an atlas'), as every renderer of the editor's prefabs has one.
+	static Material Mat(Texture texture) {
+		Material m = new Material(Shader.Find("Sprite/Solid Sprite"));
+		m.mainTexture = texture;
+		return m;
+	}
+
 	static T Surface<T>(string name) where T : ModelBehavior {
 		T component = Asset<T>(name);
 		component.modelReference = SpriteModel(name);
@@ -442,10 +453,10 @@ public class GameStart {
 
 	static ComboEffect ComboPrefab() {
 		ComboEffect combo = Asset<ComboEffect>("ComboEffect");
-		combo.gameObject.AddComponent<MeshRenderer>();
+		combo.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat(Tex(64, 64));
 		combo.gameObject.AddComponent<TextMesh>();
 		GameObject shadow = Model("ComboShadow");
-		shadow.AddComponent<MeshRenderer>();
+		shadow.AddComponent<MeshRenderer>().sharedMaterial = Mat(Tex(64, 64));
 		shadow.AddComponent<TextMesh>();
 		shadow.transform.parent = combo.transform;
 		combo.comboSounds = new AudioClip[] {Clip("combo1"), Clip("combo2"), Clip("combo3")};
@@ -453,8 +464,8 @@ public class GameStart {
 		combo.flagModel = SpriteModel("ComboFlag");
 		combo.progressModel = SpriteModel("ComboProgress");
 		combo.killModel = SpriteModel("ComboKill");
-		combo.positiveFontMaterial = new Material(Shader.Find("Sprite/Solid Sprite"));
-		combo.negativeFontMaterial = new Material(Shader.Find("Sprite/Solid Sprite"));
+		combo.positiveFontMaterial = Mat(Tex(64, 64));
+		combo.negativeFontMaterial = Mat(Tex(64, 64));
 		return combo;
 	}
 
@@ -522,7 +533,7 @@ public class GameStart {
 		hud.mineCounterPrefab = HudText<MineCounter>("MineCounter", Alignment.TopCenter, new Vector2(0, -60));
 		Overlay vignette = Asset<Overlay>("Vignette");
 		vignette.gameObject.layer = 8;
-		vignette.gameObject.AddComponent<MeshRenderer>();
+		vignette.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat(Tex(64, 64));
 		hud.vignette = vignette;
 	}
 
@@ -540,7 +551,7 @@ public class GameStart {
 	static T HudText<T>(string name, Alignment alignment, Vector2 offset) where T : SimpleText {
 		T text = Asset<T>(name);
 		text.gameObject.layer = 8;
-		text.gameObject.AddComponent<MeshRenderer>();
+		text.gameObject.AddComponent<MeshRenderer>().sharedMaterial = Mat(Tex(64, 64));
 		text.gameObject.AddComponent<TextMesh>();
 		text.alignment = alignment;
 		text.offset = offset;

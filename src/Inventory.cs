@@ -2,11 +2,14 @@
  * The player's items and score, kept on the level object. Awake fills counts (all zero) and
  * maxCounts for every item from the public max fields. AdjustCount keeps a count within 0..max,
  * shows it on the HUD and counts pickups. Flags are unlimited: a right click (or the flag button)
- * flags an unrevealed plot or takes its flag away again. Landmines and lures are placed on the
+ * flags an unrevealed plot with nothing on it (so the player spawner or a powerup is never
+ * replaced) or takes its flag away again. Landmines and lures are placed on the
  * clicked plot, the shotgun kills the zombie it is fired at, and the radar reveals every unflagged
- * mine within revealerRadius plots of the player. CollectCoin adds to the score.
+ * mine within revealerRadius plots of the player. CollectCoin adds to the score. Start shows the
+ * starting counts on the HUD.
  */
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class Inventory : MonoBehaviour {
@@ -56,6 +59,13 @@ public class Inventory : MonoBehaviour {
 		maxCounts[Item.Invincible] = maxInvincibles;
 	}
 
+	// The HUD makes its widgets in its own Start; once it has, they show the starting counts.
+	IEnumerator Start() {
+		yield return null;
+		foreach (Item item in System.Enum.GetValues(typeof(Item)))
+			AdjustCount(item, 0);
+	}
+
 	public void AdjustCount(Item item, int amount) {
 		counts[item] = Mathf.Max(0, Mathf.Min(counts[item] + amount, maxCounts[item]));
 
@@ -99,7 +109,7 @@ public class Inventory : MonoBehaviour {
 
 	public void ApplySpecificPowerupToPlot(Item item, Plot plot) {
 		if (item == Item.Flag) {
-			if (plot.flagStatus == Plot.FlagStatus.Off && !plot.isRevealed) {
+			if (plot.flagStatus == Plot.FlagStatus.Off && !plot.isRevealed && plot.GetSurfaceComponent<SurfaceComponent>() == null) {
 				plot.SetSurfaceComponent(flagPrefab);
 				plot.ChangeFlagStatus(plot.isMined ? Plot.FlagStatus.Flagged : Plot.FlagStatus.Incorrect);
 				Level.GetComboSystem().MineFlag(plot.position);

@@ -15,7 +15,7 @@ public class Level : MonoBehaviour {
 	public enum GameState {LOADING, POPULATING, PLAYING, START, WON, DEAD, PAUSED};
 	public static GameState State()
 	{
-		return instance.state;
+		return instance != null ? instance.state : GameState.LOADING;
 	}
 	
 	public AudioClip emptyShotgunSound;

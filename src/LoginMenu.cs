@@ -261,6 +261,7 @@ public class LoginMenu : ResolutionIndependentMenu
 		GUILayout.BeginArea(RRect(0, 0, boxStyle.normal.background.width, boxStyle.normal.background.height, Alignment.MiddleCenter), boxStyle);
         TwitterLoginSegment();
         GUILayout.EndArea();
+		if (GUI.Button(RRect(-155, 170, doneButtonStyle.normal.background.width, doneButtonStyle.normal.background.height, Alignment.MiddleCenter), Localizer.menus["AllProfilesHeader"], doneButtonStyle)) loginState = LoginState.AllProfiles;
 	}
 	
     void DrawProfileChooser()

@@ -1,14 +1,15 @@
 /*
  * Bait placed on a plot. While it lies there it is the zombies' tastiest target. The first zombie
- * to reach it steps on the plot's mine, if there is one, so the blast counts as a lure kill. The
- * lure lasts for lifetime seconds; when it goes, the zombies turn back to the player.
+ * to reach it (within the range a zombie attacks from) steps on the plot's mine, if there is one,
+ * so the blast counts as a lure kill. The lure lasts for lifetime seconds; when it goes, the
+ * zombies turn back to the player.
  */
 using UnityEngine;
 
 public class Lure : SurfaceComponent {
 
 	public float lifetime = 10f;
-	public float reachDistance = 0.6f;
+	public float reachDistance = 1f;
 
 	private float endTime;
 	private bool reached;

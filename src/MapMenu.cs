@@ -135,6 +135,7 @@ public class MapMenu : BaseMenu {
 	}
 	
 	public void RatePopup(){
+		Instantiate(ratePopupPrefab);
 	}
 	
 	public void EndUpsell(){

@@ -40,17 +40,16 @@ public class Plot {
 
 	public bool isMined { get { return (ground as Mine) != null; } }
 
-	// Components. The bool says whether the neighbours' NearbyMines are recounted at once; the field
-	// generators pass false and recount after placing.
+	// Components. A ground component placed or cleared recounts the neighbours' NearbyMines at once,
+	// so that FieldGenerator.MinePlots scans the field with its candidate mine counted; for a surface
+	// component the bool says whether they are recounted (the callers pass false).
 	public GroundComponent SetGroundComponent(GroundComponent prefab, bool updateNearby) {
 		Clear(ground);
 		ground = Place(prefab);
 		if (isMined && !Level.AllImportantPlots().Contains(this)) {
 			Level.AllImportantPlots().Add(this);
 		}
-		if (updateNearby) {
-			UpdateNeighbours();
-		}
+		UpdateNeighbours();
 		return ground;
 	}
 

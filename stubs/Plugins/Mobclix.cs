@@ -30,7 +30,9 @@ public static class MobclixAndroid {
 			: "Mobclix stand-in: banner " + (hide ? "hidden" : "shown"));
 	}
 
+	// A device with a full-screen ad already loaded loads no other.
 	public static void requestFullScreenAd() {
+		if (fullScreenAdReady) return;
 		fullScreenAdReady = true;
 		Debug.Log("Mobclix stand-in: full-screen ad loaded");
 		MobclixAndroidManager.RaiseFullScreenAdDidLoad();

@@ -1,7 +1,8 @@
 // Stand-in for the Twitter sign-in and posting plug-in: no network; request tokens are made up here, the
 // authorization page's PIN is derived from the token (so it holds after a restart), and posts are only printed.
 // The account signed in is always the stand-in's one. Every IEnumerator answers through its callback one frame
-// after StartCoroutine runs it.
+// after StartCoroutine runs it, a request token two frames after (the engine draws one GUI pass a frame, and the
+// login menu's "contacting" notice, which times the launching notice, must be drawn once while it waits).
 using System;
 using System.Collections;
 using UnityEngine;
@@ -23,6 +24,7 @@ namespace Twitter {
 		static int issued;
 
 		public static IEnumerator GetRequestToken(string consumerKey, string consumerSecret, Action<bool, RequestTokenResponse> callback) {
+			yield return null;
 			yield return null;
 			issued++;
 			RequestTokenResponse response = new RequestTokenResponse();

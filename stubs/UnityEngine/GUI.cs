@@ -190,7 +190,7 @@ namespace UnityEngine {
 		}
 		static void Pop() { if (stack.Count > 1 && !Top.area) stack.RemoveAt(stack.Count - 1); }
 
-		public static void BeginArea(Rect screenRect, GUIStyle style) { stack.Add(new Group { area = true, x = screenRect.x, y = screenRect.y, w = screenRect.width }); }
+		public static void BeginArea(Rect screenRect, GUIStyle style) { stack.Add(new Group { area = true, w = screenRect.width }); GUI.BeginGroup(screenRect); }
 		public static void BeginArea(Rect screenRect, string text, GUIStyle style) {
 			if (!string.IsNullOrEmpty(text)) GUI.Record("Box", screenRect, text, style);
 			BeginArea(screenRect, style);
@@ -200,6 +200,7 @@ namespace UnityEngine {
 			while (stack.Count > 1 && !Top.area) stack.RemoveAt(stack.Count - 1);
 			Group g = Top; stack.RemoveAt(stack.Count - 1);
 			Place(g, g.x, g.y, g.w);
+			GUI.EndGroup();
 		}
 		public static void BeginHorizontal(params GUILayoutOption[] options) { Sub(true, options); }
 		public static void EndHorizontal() { Pop(); }
