@@ -79,7 +79,7 @@ public class GameStart {
 		settings.loadingBackground = Tex(768, 1024);
 
 		MaestroStatic maestro = Make<MaestroStatic>("TheMaestro");
-		maestro.gameObject.AddComponent<AudioSource>();
+		maestro.gameObject.AddComponent<AudioSource>().loop = true;
 		maestro.menuLoop = new AudioClip("menuLoop", 60f);
 		maestro.puzzleAudio = new AudioClip("puzzleMusic", 60f);
 		maestro.speedAudio = new AudioClip("speedMusic", 60f);
