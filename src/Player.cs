@@ -1,7 +1,8 @@
 /*
- * The character the player steers. Start registers it with the level. DealDamage takes one health
- * from the inventory and kills at none left; Kill counts the death and tells the level. While
- * invincible (for hitRecoveryTime after a spawn, or in god mode until toggled off) neither hurts.
+ * The character the player steers. Start registers it with the level and steps on the plot it
+ * spawned on, revealing around it. DealDamage takes one health from the inventory and kills at
+ * none left; Kill counts the death and tells the level. While invincible (for hitRecoveryTime
+ * after a spawn, or in god mode until toggled off) neither hurts.
  * Remove takes the player off the field without dying, when the victory girl takes its place.
  * SetAttackTarget makes it aim (Windup) and ClearAttackTarget lets it walk on.
  */
@@ -22,6 +23,7 @@ public class Player : Character {
 		base.Start();
 		characterState = CharacterState.Idle;
 		Level.SetPlayer(this);
+		Level.Field().StepOnNearestPlot(this, true);
 	}
 
 	bool IsInvincible() {

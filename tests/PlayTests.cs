@@ -114,6 +114,8 @@ public class PlayTests {
 	[Fact]
 	public void HoldingTheGroundWalksThePlayerPlotByPlotAndRevealsAroundEachStep() {
 		using (GameRun game = Story("SuburbsStart")) {
+			// The player steps on the plot it spawned on.
+			Assert.True(At(Spawner()).isRevealed);
 			Vector3 to = Spawner() + new Vector3(0, 0, 3);
 			Walk(game, to);
 			Plot here = At(to);
