@@ -15,6 +15,7 @@ public class AtlasSprite : Quadmesh
 	public TextureAtlas atlas;
 	public string textureName;        												// Sent to atlas to find the correct texture in a multi-texture atlas
 
+	private Vector3 lean;															// The offset last added to the position, so a new texture replaces it
 	private TextureAtlas.Definition texDef;											// Nothing grabbed until UpdateSprite, but saving it lets us scale + flip without lookups
 																					// Animation atlas assumes same layout in the same sized atlases (images themselves may vary).
 	protected override void Awake()
@@ -84,10 +85,13 @@ public class AtlasSprite : Quadmesh
 			// height 4 or more gives -0.5.
 			float dist = -Mathf.Min (0.5f, SourceScale ().y * 0.25f); 					// Distance from where sprite is actually set up top the plot, so it can lean more or less 
 																						// based on our current angle to the plot. Fudged a bit up to half a meter up, depending on sprite scale
-			float xOS = Mathf.Tan(camRot.x) * dist;							// Use the x-y angle to determine how far up in the xy direction the sprite should shift
+			float xOS = Mathf.Tan(Mathf.Deg2Rad * camRot.x) * dist;							// Use the x-y angle to determine how far up in the xy direction the sprite should shift
 			// Splits the offset along the camera's yaw, with sine into x and cosine into z; at a
 			// yaw of 45 degrees both parts are equal.
-			transform.localPosition += new Vector3(Mathf.Sin(Mathf.Deg2Rad * camRot.y) * xOS, 0, Mathf.Cos(Mathf.Deg2Rad * camRot.y) * xOS);
+			// The lean of an earlier texture is taken back first, so ChangeTexture doesn't add it again.
+			transform.localPosition -= lean;
+			lean = new Vector3(Mathf.Sin(Mathf.Deg2Rad * camRot.y) * xOS, 0, Mathf.Cos(Mathf.Deg2Rad * camRot.y) * xOS);
+			transform.localPosition += lean;
 																			// Use the z angle to determine how far up and left the sprite should shift. Z angle scaled by xOS
 			// Rotate the plot to face up the mesh in a reasonable amount, and setup shadows
 			transform.localRotation = Camera.mainCamera.transform.rotation;

@@ -66,10 +66,12 @@ public class CheatsMenu : ResolutionIndependentMenu {
 		if(R_RENDERTOGGLE) {
 			foreach(Character c in FindObjectsOfType(typeof(Character)))
 				c.Model().renderer.enabled = drawCharacters;
-			Level.GetPlotMaster().renderer.enabled = drawPlots;
+			if(Level.GetPlotMaster() != null)
+				Level.GetPlotMaster().renderer.enabled = drawPlots;
 			foreach(Doodad d in FindObjectsOfType(typeof(Doodad)))
 				d.renderer.enabled = drawDoodads;
-			Level.GetPlotEffectMaster().renderer.enabled = drawPlotEffects;
+			if(Level.GetPlotEffectMaster() != null)
+				Level.GetPlotEffectMaster().renderer.enabled = drawPlotEffects;
 			foreach(GUITexture gu in FindObjectsOfType(typeof(GUITexture)))
 				gu.enabled = drawGUITextures;
 			foreach(GUIText gut in FindObjectsOfType(typeof(GUIText)))
@@ -152,6 +154,9 @@ public class CheatsMenu : ResolutionIndependentMenu {
 					}
 				}
 				foreach(Material m in materials) {
+					if(m.mainTexture == null) {
+						continue;
+					}
 					if(uniqueTextures.ContainsKey(m.mainTexture)) {
 						uniqueTextures[m.mainTexture]++;
 					}

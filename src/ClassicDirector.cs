@@ -32,7 +32,7 @@ public class ClassicDirector : Director {
 		float burst = zombieDensity * 0.3f;
 		
 		if(zombiesToForceSpawn > 0) {
-			bool spawned =
+			bool spawned = nearestChunk != null &&
 				Level.Field().SpawnZombie(Mathf.Min(nearestChunk.zombieDifficulty, GameSettings.l.maxZombieDifficulty));
 			if(spawned)
 				zombiesToForceSpawn = Mathf.Max(zombiesToForceSpawn-1, 0);

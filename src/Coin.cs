@@ -40,7 +40,7 @@ public class Coin : ModelBehavior {
 			velocity += targetVector.normalized * attractionForce * Time.deltaTime;
 		}
 		
-		velocity.y += gravity * Time.deltaTime;
+		velocity.y -= gravity * Time.deltaTime;
 		// Raising damping to the power of deltaTime makes the decay per second: 0.95 each second
 		// at any frame rate.
 		velocity *= Mathf.Pow(damping, Time.deltaTime);

@@ -93,7 +93,7 @@ public class Director : MonoBehaviour {
 		float burst = zombieDensity * 0.3f;
 
 		if(zombiesToForceSpawn > 0) {
-			bool spawned = Level.Field().SpawnZombie(Mathf.Min(nearestChunk.zombieDifficulty,
+			bool spawned = nearestChunk != null && Level.Field().SpawnZombie(Mathf.Min(nearestChunk.zombieDifficulty,
 			                                    GameSettings.l.maxZombieDifficulty));
 			if(spawned)
 				zombiesToForceSpawn = Mathf.Max(zombiesToForceSpawn-1, 0);

@@ -58,7 +58,19 @@ public class DropShadow: MonoBehaviour {
 		}
 	}
 	
+	void OnEnable() {
+		if (shadowObject != null) {
+			shadowObject.active = true;
+		}
+	}
+	
 	void OnDisable() {
+		if (shadowObject != null) {
+			shadowObject.active = false;
+		}
+	}
+	
+	void OnDestroy() {
 		Destroy (shadowObject);
 	}
 }

@@ -24,7 +24,7 @@ public class FacingSprite : Quadmesh {
 		}
 
 		Vector3 camRotation = Camera.mainCamera.transform.rotation.eulerAngles;
-		float perspCorrection = Mathf.Tan(camRotation.x) * heightOffset;
+		float perspCorrection = Mathf.Tan(Mathf.Deg2Rad * camRotation.x) * heightOffset;
 		transform.localPosition += new Vector3(Mathf.Sin (Mathf.Deg2Rad*camRotation.y) * perspCorrection, 0.0f, Mathf.Cos (Mathf.Deg2Rad*camRotation.y) * perspCorrection);
 		Size = SourceScale();
 		transform.localRotation = Camera.mainCamera.transform.rotation;

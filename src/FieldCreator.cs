@@ -106,7 +106,7 @@ public class FieldCreator : MonoBehaviour {
 
         List<ZombieDen> zombieDens = Level.AllZombieDens();
         zombieDens.Sort((a, b) => {
-            return a.SpawnScore() > b.SpawnScore() ? -1 : 1;
+            return b.SpawnScore().CompareTo(a.SpawnScore());
         });
 
         if (zombieDens[0].SpawnScore() > 0) {
@@ -176,7 +176,7 @@ public class FieldCreator : MonoBehaviour {
                             new Vector2 (-1, 0), new Vector2 (1, 0), new Vector2 (0, -1), new Vector2 (0, 1) };
         foreach (Vector2 direction in checks) {
             Plot p = Level.Field().GetPlot(plot.X + direction.x, plot.Y + direction.y);
-            if (!p.isRevealed) {
+            if (p == null || !p.isRevealed) {
                 continue;
             }
 

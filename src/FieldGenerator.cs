@@ -140,6 +140,7 @@ public class FieldGenerator {
     }
 
     public static List<Plot> ShufflePlots (List<Plot> plots) {
+        plots = new List<Plot>(plots);
         List<Plot> retList = new List<Plot>();
         while (plots.Count > 0) {
             int ind = Random.Range(0, plots.Count);

@@ -60,7 +60,7 @@ public class HUDMaster : MonoBehaviour{
 		hudCam = cam.AddComponent<Camera>();
 	
 		//set camera attributes
-		hudCam.clearFlags = CameraClearFlags.SolidColor;
+		hudCam.clearFlags = CameraClearFlags.Depth;
 		hudCam.orthographic = true;
 		// A size of 0.5 makes the view one unit tall.
 		hudCam.orthographicSize = 0.5f;
@@ -109,6 +109,7 @@ public class HUDMaster : MonoBehaviour{
 	/// null-checked because only one of them was created.
 	/// </summary>
 	public void Remove(){
+		Destroy(flagIcon.gameObject);
 		Destroy(lureIcon.gameObject);
 		Destroy(landmineIcon.gameObject);
 		Destroy(radarIcon.gameObject);
@@ -120,6 +121,7 @@ public class HUDMaster : MonoBehaviour{
 		}
 		Destroy(shotgunIndicator.gameObject);
 		Destroy(ingameMenuButton.gameObject);
+		Destroy(hudCam.gameObject);
 		Destroy(gameObject);
 	}
 	

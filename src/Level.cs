@@ -595,7 +595,8 @@ public class Level : MonoBehaviour {
 			} else if(inventory.counts[Inventory.Item.Shotgun] > 0)
 			{
 				cursor.ChangeCursor(Inventory.Item.Shotgun);
-				player.SetAttackTarget(zombie.transform);
+				if(zombie != null)
+					player.SetAttackTarget(zombie.transform);
 				
 								
 				if(zombie != null && rightClick)
@@ -787,14 +788,14 @@ public class Level : MonoBehaviour {
 	    instance.zombieTargets.Sort(delegate(GameObject a, GameObject b) {
 			if(a.GetComponent<Player>() != null)
 			{
-				return -1;
+				return b.GetComponent<Player>() != null ? 0 : -1;
 			} 
 			else if(b.GetComponent<Player>() != null)
 			{
 				return 1;
 			}
 			
-			return 1;
+			return 0;
 		});
 	}
 	

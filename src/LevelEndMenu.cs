@@ -236,6 +236,7 @@ public class LevelEndMenu : BaseMenu {
     }
 
     void MapAfterFullscreenAd() {
+        MobclixAndroidManager.fullScreenAdDismissedEvent -= MapAfterFullscreenAd;
         Application.LoadLevel("map");
     }
 

@@ -331,10 +331,11 @@ public class LoginMenu : ResolutionIndependentMenu
 
     protected void DrawTweetSent()
     {
-        // tweetSentFade starts at 1 in OnPostTweet. With tweetFadeTime 1, a pass with a deltaTime
+        // tweetSentFade starts at 1 in OnPostTweet. With tweetFadeTime 1, a repaint with a deltaTime
         // of 0.5 s lowers it to 0.5, so the overlay fades out over about one second of frame time
-        // and then closes itself.
-        tweetSentFade -= Time.deltaTime / tweetFadeTime;
+        // and then closes itself; the other GUI events of a frame leave it.
+        if (Event.current.type == EventType.Repaint)
+            tweetSentFade -= Time.deltaTime / tweetFadeTime;
         GUI.color = new Color(0.5f, 0.5f, 0.5f, tweetSentFade);
         if (tweetSentFade <= 0)
         {
@@ -636,8 +637,9 @@ public class LoginMenu : ResolutionIndependentMenu
             print("OnAccessTokenCallback - failed.");
             ShowError(Localizer.menus["TwitterAuthError"], LoginState.ManageProfile);
             // Dropping the request token sends the segment back to the connect prompt once the
-            // error is accepted.
+            // error is accepted, now and after a restart.
             m_RequestTokenResponse = null;
+            SaveAuthData();
         }
 
     }

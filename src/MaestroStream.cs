@@ -19,8 +19,8 @@ public class MaestroStream : Maestro {
 	//A function to load a song
 	private void LoadSong(Kind kind) {
 		string path = Application.dataPath;
-		if(path.Contains("C:"))
-			path = string.Format("file:///{0}", path);
+		if(!path.Contains("://"))
+			path = string.Format("file:///{0}", path.TrimStart('/'));
 		
 		if(kind == Kind.Puzzle) {
 			// Each loader is created at most once and then reused for later plays, so a file is

@@ -53,8 +53,6 @@ public class MainMenu : BaseMenu {
 	private void Start() {
 		
 		
-		SHOWEDTITLE = true;
-		
 		UpdateLocalStorage();
 		
 		Level.Unpause();
@@ -107,6 +105,7 @@ public class MainMenu : BaseMenu {
 		} else {
 			titleSlideAlpha = 0;
 		}
+		SHOWEDTITLE = true;
 		if (loginMenu == null) {
 			loginMenu = GameObject.Find("TheLoginMenu").GetComponent<LoginMenu>();
 		}

@@ -144,7 +144,7 @@ public class MeshMaster : MonoBehaviour {
 		}
 	}
 
-	private void OnDisable() {
+	private void OnDestroy() {
 		Destroy(GetComponent<MeshFilter>().sharedMesh);
 	}
 

@@ -31,7 +31,7 @@ public class MineBlast : MonoBehaviour {
 		}
 		
 		Player player = Level.Player();
-		if( wasTriggeredByPlayer && player != null ) {
+		if( player != null ) {
 			float distance = (player.transform.position - transform.position).sqrMagnitude;
 			if( distance < blastRadius*blastRadius ) {
 				if( wasTriggeredByPlayer ) {

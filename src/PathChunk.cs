@@ -95,7 +95,7 @@ public class PathChunk : MonoBehaviour {
             entranceMin = def.entranceMin + offsetX;
             entranceMax = def.entranceMax + offsetX;
         } else if (def.entranceSide == Direction.North) {
-            anchor = offsetY + def.data.GetLength(0);
+            anchor = offsetY + def.data.GetLength(0) - 1;
             entranceMin = def.entranceMin + offsetX;
             entranceMax = def.entranceMax + offsetX;
         } else if (def.entranceSide == Direction.West) {
@@ -103,7 +103,7 @@ public class PathChunk : MonoBehaviour {
             entranceMin = def.entranceMin + offsetY;
             entranceMax = def.entranceMax + offsetY;
         } else if (def.entranceSide == Direction.East) {
-            anchor = offsetX + def.data.GetLength(1);
+            anchor = offsetX + def.data.GetLength(1) - 1;
             entranceMin = def.entranceMin + offsetY;
             entranceMax = def.entranceMax + offsetY;
         }

@@ -24,6 +24,8 @@ public class Pathfinder {
 			if (p != startPlot || startPlot == endPlot) {
 				if (p.Traversible(rules)) {
 					path.Push(p);
+				} else {
+					path.Clear();
 				}
 			}
 		}

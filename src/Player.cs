@@ -2,7 +2,7 @@
  * The character the player steers. Start registers it with the level and steps on the plot it
  * spawned on, revealing around it. DealDamage takes one health from the inventory and kills at
  * none left; Kill counts the death and tells the level. While invincible (for hitRecoveryTime
- * after a spawn, or in god mode until toggled off) neither hurts.
+ * after a spawn or a hit, or in god mode until toggled off) neither hurts.
  * Remove takes the player off the field without dying, when the victory girl takes its place.
  * SetAttackTarget makes it aim (Windup) and ClearAttackTarget lets it walk on.
  */
@@ -49,6 +49,8 @@ public class Player : Character {
 		inventory.AdjustCount(Inventory.Item.Health, -1);
 		if (inventory.counts[Inventory.Item.Health] == 0)
 			Kill(attacker);
+		else
+			MakeInvincible(InvincibilityType.HitRecovery);
 	}
 
 	public override void Kill(Transform killerLocation) {

@@ -54,6 +54,7 @@ public class PowerupSpinner : Powerup {
 		if( Level.GetLevelElements().powerups == null || Level.GetLevelElements().powerups.Length == 0 ) {
 			Debug.LogError("WHOOPS! This level does not have any powerups specified!");
 			Destroy(this.gameObject);
+			return;
 		}
 		
 		currentPowerups = new List<Inventory.Item>(Level.GetLevelElements().powerups);

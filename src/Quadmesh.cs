@@ -146,9 +146,9 @@ public class Quadmesh : TweakableMesh {
     public static Mesh GetShadow( Vector2 size, Rect uvs ) {
         shadowInstance = new Mesh();
 
-        Vector3 topleft     = new Vector3(-shadowHalfwidth + shadowSkew * size.x, 0,  shadowHeight * size.y);
+        Vector3 topleft     = new Vector3(-shadowHalfwidth * size.x + shadowSkew * size.x, 0,  shadowHeight * size.y);
         Vector3 bottomleft  = new Vector3(-shadowHalfwidth * size.x,              0,  0);
-        Vector3 topright    = new Vector3( shadowHalfwidth + shadowSkew * size.x, 0,  shadowHeight * size.y);
+        Vector3 topright    = new Vector3( shadowHalfwidth * size.x + shadowSkew * size.x, 0,  shadowHeight * size.y);
         Vector3 bottomright = new Vector3( shadowHalfwidth * size.x,              0,  0);
 
         shadowInstance.vertices = new Vector3 [] { topleft, topright, bottomleft, bottomright, };
@@ -214,7 +214,7 @@ public class Quadmesh : TweakableMesh {
 
     public void SetUVs(Vector2[] uvs) {
         // Reading mesh on a MeshFilter gives this object its own copy of the shared mesh, so edits
-        // here don't reach other objects using that mesh; OnDisable destroys the copy.
+        // here don't reach other objects using that mesh; OnDestroy destroys the copy.
         meshFilter.mesh.uv = uvs;
     }
 
@@ -299,7 +299,7 @@ public class Quadmesh : TweakableMesh {
     }
 
     // Always destory created meshes
-    void OnDisable () {
+    void OnDestroy () {
         Destroy (meshFilter.mesh);
     }
 

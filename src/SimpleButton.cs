@@ -50,6 +50,7 @@ public class SimpleButton : SimpleIcon {
 		}
 		
 		SetTexture(upImage);
+		wasPressed = false;
 		
 		return false;
 	}

@@ -63,7 +63,7 @@ public class Sparkle : ModelBehavior {
 			if(Level.Player() != null) {
 				target = Level.Player().transform;
 			} else {
-				target = GameObject.Find("HomeBase").transform;
+				target = GameObject.Find("HomeBase") != null ? GameObject.Find("HomeBase").transform : null;
 			}
 		}
 		

@@ -228,6 +228,11 @@ public class Statistics {
 		intStats[IntStat.farthestLevelReachedOnMedium] = new StatInt(Enum.GetName(typeof(IntStat), IntStat.farthestLevelReachedOnMedium), 0);
 		intStats[IntStat.farthestLevelStartedOnHard] = new StatInt(Enum.GetName(typeof(IntStat), IntStat.farthestLevelStartedOnHard), 0);
 		intStats[IntStat.farthestLevelReachedOnHard] = new StatInt(Enum.GetName(typeof(IntStat), IntStat.farthestLevelReachedOnHard), 0);
+
+		// puzzle and speed level records, levelP1Completed through levelS4BestTime
+		for (IntStat stat = IntStat.levelP1Completed; stat <= IntStat.levelS4BestTime; stat++) {
+			intStats[stat] = new StatInt(Enum.GetName(typeof(IntStat), stat), 0);
+		}
 	}
 	
 	public static void BeginLevel() {

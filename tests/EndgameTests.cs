@@ -41,6 +41,8 @@ public class EndgameTests {
 			Assert.True(PlayerPrefs.HasKey("HighScore0"));
 			Assert.False(MusicPlaying());
 			Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(HUDMaster)));
+			Assert.Null(GameObject.Find("flagButton(Clone)"));
+			Assert.Null(GameObject.Find("HUDCam"));
 			Assert.True(GameObject.Find("Player(Clone)") == null);
 			GameObject girl = GameObject.Find("VictoryGirl(Clone)");
 			Assert.Equal(home, girl.transform.position);

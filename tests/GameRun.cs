@@ -2,6 +2,7 @@
 // player would use, with its own PlayerPrefs file, and collects what the game prints.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,8 @@ public class GameRun : IDisposable {
 
 	// Starts the program anew at the loading scene, keeping the PlayerPrefs file, as a restart does.
 	public void Start() {
+		// The tests start past the title slide, which the program's first start shows for 13 seconds.
+		typeof(MainMenu).GetField("SHOWEDTITLE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		PlayerLoop.PrefsPath = prefs;
 		PlayerLoop.Seed = 1;
 		PlayerLoop.Out = output;

@@ -92,6 +92,8 @@ public class MenuTests {
 		using (GameRun game = new GameRun()) {
 			game.Do("press Options", "wait 1", "press Flip UI", "run 1", "press Story", "run 3", "press Play", "run 5");
 			Assert.True(GameObject.Find("flagButton(Clone)").transform.position.x > GameObject.Find("RadarButton(Clone)").transform.position.x);
+			// The HUD is drawn over the game view, clearing only depth.
+			Assert.Equal(CameraClearFlags.Depth, GameObject.Find("HUDCam").GetComponent<Camera>().clearFlags);
 		}
 	}
 

@@ -123,6 +123,12 @@ public class PlayTests {
 			if (here.NearbyMines == 0) Assert.All(Around(here), p => Assert.True(p.isRevealed));
 			// The numbers count the mines around.
 			Assert.All(Plots().Where(p => p.isRevealed && !p.isBlocked), p => Assert.Equal(Around(p).Count(n => n.isMined), p.NearbyMines));
+			// Flags across the first hidden row wall the field off: a click beyond it walks the player up to the flags, not through them.
+			int wall = Enumerable.Range((int)here.Y + 1, 20).First(y => Plots().Where(p => p.Y == y && !p.isBlocked).All(p => !p.isRevealed));
+			foreach (Plot p in Plots().Where(p => p.Y == wall && !p.isBlocked)) game.Do(Click(p, " right"));
+			Plot beyond = Plots().Where(p => p.Y == wall + 1 && !p.isBlocked && !p.isMined).OrderBy(p => Mathf.Abs(p.X - here.X)).First();
+			game.Do("press CHEATS", "press Toggle Godmode", Click(beyond, ""), "wait 4");
+			Assert.Equal(wall - 1, Level.Player().transform.position.z);
 		}
 	}
 

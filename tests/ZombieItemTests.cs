@@ -65,7 +65,7 @@ public class ZombieItemTests {
 			Zombie zombie = Level.AllZombies().Single();
 			Assert.Equal(Character.CharacterState.Spawning, zombie.characterState);
 			Assert.NotNull(Level.Field().NearestPlot(zombie.transform.position).GetGroundComponent<ZombieDen>());
-			string fight = game.Do("wait 8");
+			string fight = game.Do("wait 12");
 			Assert.Contains("GAMESTATE is now DEAD", fight);
 			Assert.Equal(3, Statistics.LevelGet(IntStat.hits));
 			Assert.Contains("sound: zombieDeath", fight);
@@ -89,7 +89,11 @@ public class ZombieItemTests {
 			Inventory inventory = Level.GetInventory();
 			Assert.Equal(1, Statistics.LevelGet(IntStat.powerupsCollected));
 			Assert.Contains("sound: pickup", walk);
-			Assert.NotNull(GameObject.Find("PickupEffect(Clone)"));
+			// The icon leans toward the camera just enough that its point at the lean height stands over the plot.
+			AtlasSprite icon = GameObject.Find("PickupEffect(Clone)").GetComponent<AtlasSprite>();
+			Vector3 up = icon.transform.rotation * new Vector3(0, 1, 0);
+			Vector3 over = icon.transform.position + up * (Mathf.Min(0.5f, icon.Size.y * 0.25f) / up.y);
+			Assert.InRange(new Vector3(over.x - spinner.x, 0, over.z - spinner.z).magnitude, 0f, 0.005f);
 			HUDMaster hud = Level.GetHudMaster();
 			Assert.Equal(inventory.counts[Inventory.Item.Shotgun], Shells());
 			Assert.Equal("count_" + inventory.counts[Inventory.Item.Landmine], Tally(hud.GetLandmineButton()));
@@ -136,13 +140,17 @@ public class ZombieItemTests {
 		}
 	}
 
+	// The player waits beside the mine, where the blast that the zombie sets off hurts him.
 	[Fact]
-	public void ALureDrawsTheZombieOntoItsMineForALureKill() {
+	public void ALureDrawsTheZombieOntoItsMineForALureKillAndTheBlastHurtsThePlayerBeside() {
 		using (GameRun game = new GameRun()) {
 			Play(game, "tutorial");
-			GodMode(game);
 			Walk(game, 1.3f);
 			Plot mine = MinesNear(4).First();
+			Vector3 at = Level.Player().transform.position;
+			Plot beside = Level.Field().GetNearbyNodes(mine.X, mine.Y).Where(p => !p.isMined && !p.isBlocked).OrderBy(p => (p.position - at).sqrMagnitude).First();
+			game.Do("holdw " + F(beside.X) + " " + F(beside.Y), "run 2", "release", "wait 2");
+			Assert.Equal(beside.position, Level.Player().transform.position);
 			Level.GetInventory().AdjustCount(Inventory.Item.Lure, 1);
 			game.Do("key P");
 			Tap(game, Level.GetHudMaster().GetLureButton());
@@ -151,6 +159,8 @@ public class ZombieItemTests {
 			Assert.Contains("sound: mineTrigger at " + mine.position, game.Do("wait 6"));
 			Assert.Empty(Level.AllZombies());
 			Assert.Equal(1, Statistics.LevelGet(IntStat.zombiesKilledWithLure));
+			Assert.Equal(1, Statistics.LevelGet(IntStat.hits));
+			Assert.Equal(2, Level.GetInventory().counts[Inventory.Item.Health]);
 		}
 	}
 
@@ -164,6 +174,8 @@ public class ZombieItemTests {
 			Level.GetInventory().AdjustCount(Inventory.Item.Revealer, 1);
 			Tap(game, Level.GetHudMaster().GetRadarButton());
 			Assert.All(near, p => Assert.Equal(Plot.FlagStatus.Revealed, p.flagStatus));
+			// Each mine's model, hidden in the ground until now, shows its sprite.
+			Assert.All(near, p => Assert.Equal(4, p.GetGroundComponent<Mine>().Model().GetComponent<MeshFilter>().sharedMesh.vertices.Length));
 			Assert.Equal(near.Length, Statistics.LevelGet(IntStat.minesRevealed));
 			Assert.Equal(0, Level.GetInventory().counts[Inventory.Item.Revealer]);
 		}

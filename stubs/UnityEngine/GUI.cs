@@ -1,11 +1,18 @@
 // Stand-in for Unity's immediate-mode GUI: GUI, GUILayout (simple stacking layout), GUIStyle, GUIStyleState,
-// GUISkin, GUIUtility, TextAnchor. Nothing is drawn: every control is recorded (GUIControl) with its screen rect,
+// GUISkin, GUIUtility, TextAnchor, Event. Nothing is drawn: every control is recorded (GUIControl) with its screen rect,
 // and a control pressed by the host (by identity: owner script + ordinal) answers once in the next OnGUI pass.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 
 namespace UnityEngine {
+	// The host runs one OnGUI pass a frame, and it is the repaint.
+	public enum EventType { Layout = 8, Repaint = 7 }
+	public class Event {
+		public static readonly Event current = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 
 	[Serializable]
