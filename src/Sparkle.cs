@@ -63,7 +63,8 @@ public class Sparkle : ModelBehavior {
 			if(Level.Player() != null) {
 				target = Level.Player().transform;
 			} else {
-				target = GameObject.Find("HomeBase") != null ? GameObject.Find("HomeBase").transform : null;
+				GameObject homeBase = GameObject.Find("HomeBase");
+				target = homeBase != null ? homeBase.transform : null;
 			}
 		}
 		
