@@ -46,8 +46,8 @@ public class CharacterAnimatedSpriteSheet : AnimatedSpriteSheet {
 		foreach (AnimationDefinition def in animDefs) {
 			DefineAnimation((int)def.anim, def.startFrame, def.endFrame, def.frameRate, def.flipped, def.type);
 		}
-		character = ((GameObject)transform.parent.gameObject).GetComponent<Character>();
-		controller = ((GameObject)transform.parent.gameObject).GetComponent<CharacterControllerBase>();
+		character = transform.parent.gameObject.GetComponent<Character>();
+		controller = transform.parent.gameObject.GetComponent<CharacterControllerBase>();
 	}
 	
 	public override void LateUpdate () {

@@ -25,7 +25,7 @@ public class FieldCreator : MonoBehaviour {
                 new Vector2(-1, 1), new Vector2(0, 1), new Vector2(1, 1)
             };
 
-        revealRules = (GroundRules)gameObject.AddComponent<GroundRules>();
+        revealRules = gameObject.AddComponent<GroundRules>();
         revealRules.mineCost = 1;
         revealRules.obstacleCost = -1;
         revealRules.flagCost = 1;

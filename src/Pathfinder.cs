@@ -20,7 +20,7 @@ public class Pathfinder {
 			return;
 		}
 		for (Node n = FindPath(field, startPlot, endPlot, maxDepth); n != null; n = n.bestPrev) {
-			Plot p = field.GetPlot((float)n.x, (float)n.y);
+			Plot p = field.GetPlot(n.x, n.y);
 			if (p != startPlot || startPlot == endPlot) {
 				if (p.Traversible(rules)) {
 					path.Push(p);
