@@ -37,8 +37,7 @@ public class AtlasSprite : Quadmesh
 	
 	// Get the atlas size of the currently-set texture
 	private Vector2 SourceScale() {
-		Vector2 textureSize = atlas.GetSize (textureName, atlas.atlasTexture);
-		return textureSize;
+		return atlas.GetSize (textureName, atlas.atlasTexture);
 	}
 
 	// Let the texture be set outside the editor

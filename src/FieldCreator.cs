@@ -229,7 +229,6 @@ public class FieldCreator : MonoBehaviour {
     }
 
     public Plot GetPlot (float x, float y) {
-        Plot p = FieldGraphNode.Root().GetNode(x, y);
-        return p;
+        return FieldGraphNode.Root().GetNode(x, y);
     }
 }

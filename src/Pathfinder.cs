@@ -37,8 +37,7 @@ public class Pathfinder {
 
 	public Plot Next() {
 		if (path.Count > 0) {
-			Plot p = path.Pop();
-			return p;
+			return path.Pop();
 		}
 		return null;
 	}
