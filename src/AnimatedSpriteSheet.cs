@@ -48,17 +48,17 @@ public class AnimatedSpriteSheet : SpriteSheet {
 			int numFrames = endFrames[currentAnimation] + 1 - startFrames[currentAnimation];
 			// Looping wraps elapsed frames into the range; start 4, end 7, 10 fps and 0.55 s
 			// elapsed give 5, then 5 % 4 = 1, so frame 5 shows.
-			int currentRate = (int) ((Time.time - animationStartTime) * frameRates[currentAnimation]);
-			currentRate %= numFrames;
-			SetFrame(startFrames[currentAnimation] + currentRate, flippeds[currentAnimation]);
+			int currFrame = (int) ((Time.time - animationStartTime) * frameRates[currentAnimation]);
+			currFrame %= numFrames;
+			SetFrame(startFrames[currentAnimation] + currFrame, flippeds[currentAnimation]);
 		} else if (types[currentAnimation] == AnimType.Oneshot) {
 			//Which frame we currently animating?
 			int numFrames = endFrames[currentAnimation] + 1 - startFrames[currentAnimation];
-			int currentRate = (int) ((Time.time - animationStartTime) * frameRates[currentAnimation]);
+			int currFrame = (int) ((Time.time - animationStartTime) * frameRates[currentAnimation]);
 			// Oneshot holds the last frame; the same range after 1 s gives 10, which is clamped to
 			// 3, so frame 7 shows.
-			currentRate = Mathf.Min(currentRate, numFrames - 1);
-			SetFrame(startFrames[currentAnimation] + currentRate, flippeds[currentAnimation]);
+			currFrame = Mathf.Min(currFrame, numFrames - 1);
+			SetFrame(startFrames[currentAnimation] + currFrame, flippeds[currentAnimation]);
 		} else if (types[currentAnimation] == AnimType.Percentile) {
 			//Which frame we currently animating?
 			int numFrames = endFrames[currentAnimation] + 1 - startFrames[currentAnimation];
