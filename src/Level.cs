@@ -705,9 +705,9 @@ public class Level : MonoBehaviour {
 		
 		if(GameSettings.l.levelType == LevelSettings.LevelType.Linear)
 		{
-			director = (Director)gameObject.AddComponent<Director>();
+			director = gameObject.AddComponent<Director>();
 		} else {
-			director = (Director)gameObject.AddComponent<ClassicDirector>();
+			director = gameObject.AddComponent<ClassicDirector>();
 		}
 		
 		director.Initialize();

@@ -334,7 +334,7 @@ public class Statistics {
 			}
 		}
 
-		int percentCleared = Mathf.RoundToInt((float)Statistics.LevelGet(FloatStat.distanceTraveled) / (float)Statistics.LevelGet(FloatStat.levelLength) * 100);
+		int percentCleared = Mathf.RoundToInt(Statistics.LevelGet(FloatStat.distanceTraveled) / Statistics.LevelGet(FloatStat.levelLength) * 100);
 		percentCleared = Mathf.Min(percentCleared, 100);
 		if (percentCleared <= 11) {
 			percentCleared = 11;
