@@ -243,9 +243,9 @@ public class Achievements {
 
 	//Actually UNLOCK the darned thing
 	//To avoid duplicates, there's our Dictionary of previously obtained gains
-	static void Unlock(int a) {
+	static void Unlock(int id) {
 		//Achievements are only recorded outside the demo version
 		if (!DemoMaster.DEMO_VERSION)
-			unlocked[a] = 1;
+			unlocked[id] = 1;
 	}
 }
