@@ -236,7 +236,7 @@ public class LoginMenu : ResolutionIndependentMenu
 	{
 		GUILayout.BeginArea(RRect(0, 0, boxStyle.normal.background.width, boxStyle.normal.background.height, Alignment.MiddleCenter), boxStyle);
 		GUILayout.Label(Localizer.menus["EnterName"], boxLabelStyle);
-		inputUsername = (string)GUILayout.TextField(inputUsername, boxInputStyle);
+		inputUsername = GUILayout.TextField(inputUsername, boxInputStyle);
 		GUILayout.EndArea();
 		
 		if(GUI.Button(RRect(145, 170, doneButtonStyle.normal.background.width, doneButtonStyle.normal.background.height, Alignment.MiddleCenter), Localizer.menus["GenericDoneButton"], doneButtonStyle))

@@ -29,9 +29,9 @@ public class UpsellScreen : ResolutionIndependentMenu {
 	
 	protected override void DrawGUI() {
 		GUI.depth = -50;
-		GUI.DrawTexture(StretchRect(0,0,0,0), (Texture)shadeBackground.normal.background);
+		GUI.DrawTexture(StretchRect(0,0,0,0), shadeBackground.normal.background);
 		
-		GUI.DrawTexture(RRect(0,0,background.normal.background.width,background.normal.background.height,Alignment.MiddleCenter), (Texture)background.normal.background);
+		GUI.DrawTexture(RRect(0,0,background.normal.background.width,background.normal.background.height,Alignment.MiddleCenter), background.normal.background);
 		
 		endStyle = false;
 		
